@@ -1,0 +1,5 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+enum FadeState { Default, FadeIn, FadeOut }

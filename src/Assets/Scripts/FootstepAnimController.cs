@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum PlayerState { Idle, Moving, Dashing, Dead, Combat, Hit }

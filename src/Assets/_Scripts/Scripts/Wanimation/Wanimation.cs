@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "New Wanimation", menuName = "Animation/Wanimation", order = 1)]
+public class Wanimation : ScriptableObject
+{
+    public Sprite[] sprites;
+    public float FPS;
+}
