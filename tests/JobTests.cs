@@ -204,6 +204,20 @@ public class JobTests
     }
 
     [Fact]
+    public void Job9_KillsWithinTwoSecondsChainTheCombo()
+    {
+        InGame();
+        Place(6, 2);
+        Landed();
+        Kill("Spider");
+        Kill("Soldier");
+        Assert.Equal("Score: 300", Hud("Score"));
+        Assert.Equal("Combo: 2", Hud("Combo"));
+        Engine.Run(129);
+        Assert.Equal("Combo: 0", Hud("Combo"));
+    }
+
+    [Fact]
     public void Job10_SoldierWalksItsPathAndSpiderRunsAtThePlayer()
     {
         InGame();

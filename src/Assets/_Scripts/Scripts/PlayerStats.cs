@@ -136,6 +136,7 @@ public class PlayerStats : MonoBehaviour
     IEnumerator ResetCombo()
     {
         yield return new WaitForSeconds(2);
+        combo = 0;
         UIManager.UpdateUI();
     }
 
