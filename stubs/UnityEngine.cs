@@ -62,7 +62,7 @@ namespace UnityEngine
                         Send(b, "Start");
                     }
                 foreach (var b in Behaviours())
-                    if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
+                    if (b.started && b.enabled && b.gameObject.activeInHierarchy)
                         Send(b, "Update");
 
                 foreach (var r in routines.ToArray())
