@@ -102,8 +102,9 @@ namespace UnityEngine
                     if (touching.Contains(p))
                         continue;
                     bool trigger = all[a].isTrigger || all[b].isTrigger;
-                    SendAll(all[a].gameObject, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? all[b] : new Collision2D());
-                    SendAll(all[b].gameObject, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? all[a] : new Collision2D());
+                    var message = trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D";
+                    SendAll(all[a].gameObject, message, trigger ? all[b] : new Collision2D());
+                    SendAll(all[b].gameObject, message, trigger ? all[a] : new Collision2D());
                 }
             touching = now;
         }
