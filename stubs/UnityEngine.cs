@@ -562,8 +562,3 @@ namespace UnityEngine.UI
         }
     }
 }
-
-namespace UnityEngine.Audio
-{
-    public class AudioMixer : Object { }
-}

@@ -1,6 +1,3 @@
-using UnityEngine;
-using UnityEngine.Audio;
-
 public enum AudioToPlay
 {
 	buttonClick,

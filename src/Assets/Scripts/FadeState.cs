@@ -1,5 +1,1 @@
-using UnityEngine;
-using UnityEngine.UI;
-using TMPro;
-
 enum FadeState { Default, FadeIn, FadeOut }

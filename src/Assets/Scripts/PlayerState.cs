@@ -1,3 +1,1 @@
-using UnityEngine;
-
 public enum PlayerState { Idle, Moving, Dashing, Dead, Combat, Hit }
