@@ -27,6 +27,6 @@ public class DropshipShadow : MonoBehaviour
 
         distance = distance / 8;
 
-        transform.localScale = Vector3.Lerp(originalScale, originalScale * 0, distance);
+        transform.localScale = Vector3.Lerp(originalScale, Vector3.zero, distance);
     }
 }

@@ -41,7 +41,7 @@ public class PlayerDash : MonoBehaviour
 
         if (PlayerStats.CurrentState == PlayerState.Dashing)
         {
-            spriteGameObject.transform.eulerAngles += new Vector3(0, 0, 1) * rotationSpeed * Time.deltaTime * -Mathf.Sign(PlayerMovement.Direction.x);
+            spriteGameObject.transform.eulerAngles += Vector3.forward * rotationSpeed * Time.deltaTime * -Mathf.Sign(PlayerMovement.Direction.x);
         }
         else
             spriteGameObject.transform.eulerAngles = Vector3.zero;
